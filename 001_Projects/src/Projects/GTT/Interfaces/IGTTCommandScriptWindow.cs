@@ -1,0 +1,10 @@
+namespace GTTInterfaces
+{
+    public interface IGTTCommandScriptWindow
+    {
+        void Open();
+        void Save();
+        void SaveAs();
+        void New();
+    }
+}
