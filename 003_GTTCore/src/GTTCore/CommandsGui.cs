@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Ports;
 using System.Linq;
 using System.Windows.Forms;
 using GTTCommands;
@@ -17,10 +18,14 @@ namespace GTTCore
         DataGridView ParameterGrid = new DataGridView();
         Label RawCommand = new Label();
         FlowLayoutPanel Bar = new FlowLayoutPanel();
+        internal ComboBox PortName = new ComboBox { Width = 160 };
+        internal TextBox Log = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical, Height = 120 };
+        ICommunicationChannel Channel;
         string FileName;
 
-        public CommandsGui()
+        public CommandsGui(ICommunicationChannel channel)
         {
+            Channel = channel;
             foreach (ModuleDefinition module in Modules)
             {
                 TreeNode node = ModuleTree.Nodes.Add(module.Description);
@@ -35,6 +40,9 @@ namespace GTTCore
             AddButton("New", New);
             AddButton("Save", Save);
             AddButton("Save As", SaveAs);
+            PortName.Items.AddRange(SerialPort.GetPortNames());
+            Bar.Controls.Add(PortName);
+            AddButton("Send", Send);
 
             ParameterGrid.Columns.Add("Name", "Name");
             ParameterGrid.Columns.Add("Type", "Type");
@@ -53,7 +61,8 @@ namespace GTTCore
             ModuleTree.Width = 220;
             Bar.Dock = DockStyle.Top;
             Bar.AutoSize = true;
-            Controls.AddRange(new Control[] { Lines, right, ModuleTree, Bar });
+            Log.Dock = DockStyle.Bottom;
+            Controls.AddRange(new Control[] { Lines, right, ModuleTree, Log, Bar });
         }
 
         void AddButton(string text, Action click)
@@ -127,6 +136,34 @@ namespace GTTCore
             catch (Exception ex)
             {
                 RawCommand.Text = ex.Message;
+            }
+        }
+
+        // writes every line's bytes to the port, then logs them and what the display sends back
+        internal void Send()
+        {
+            try
+            {
+                byte[] sent = Script.SelectMany(line => line.GetRawBytes()).ToArray();
+                Channel.Open(PortName.Text);
+                foreach (byte b in sent)
+                {
+                    Channel.Write(b);
+                }
+                List<int> received = new List<int>();
+                for (int b = Channel.SyncReadTimeOut(); b != -1; b = Channel.SyncReadTimeOut())
+                {
+                    received.Add(b);
+                }
+                Log.AppendText("Sent: " + string.Join(" ", sent) + Environment.NewLine + "Received: " + string.Join(" ", received) + Environment.NewLine);
+            }
+            catch (Exception ex)
+            {
+                Log.AppendText("Send to port '" + PortName.Text + "' failed: " + ex.Message + Environment.NewLine);
+            }
+            finally
+            {
+                Channel.Close();
             }
         }
 

@@ -7,6 +7,9 @@ namespace GTTCore
     [Export(typeof(IGTTProjectTab))]
     public class CommandsTab : IGTTProjectTab
     {
+        [Import]
+        public ICommunicationChannel Channel;
+
         public string Title
         {
             get { return "Commands"; }
@@ -19,7 +22,7 @@ namespace GTTCore
 
         public UserControl Initialize()
         {
-            return new CommandsGui();
+            return new CommandsGui(Channel);
         }
     }
 }
