@@ -16,7 +16,7 @@ namespace GTTTests
         {
             using (MainForm form = new MainForm())
             {
-                ICommunicationChannel channel = form.Container.GetExportedValue<ICommunicationChannel>();
+                ICommunicationChannel channel = form.Composition.GetExportedValue<ICommunicationChannel>();
                 List<byte> sent = new List<byte>();
                 List<byte> received = new List<byte>();
                 channel.OnPreSend += data => sent.AddRange(data);

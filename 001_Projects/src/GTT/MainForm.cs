@@ -16,7 +16,7 @@ namespace GTT
         [ImportMany]
         public IEnumerable<IGTTProjectTab> Tabs;
 
-        internal CompositionContainer Container;
+        internal CompositionContainer Composition;
         internal ToolStrip Toolbar = new ToolStrip();
         TabControl Pages = new TabControl { Dock = DockStyle.Fill };
 
@@ -25,9 +25,9 @@ namespace GTT
             Text = "GTT";
             Width = 1000;
             Height = 650;
-            Container = new CompositionContainer(new DirectoryCatalog(AppDomain.CurrentDomain.BaseDirectory, "GTT*.dll"));
-            Container.ComposeExportedValue<IGTTGui>(this);
-            Container.ComposeParts(this);
+            Composition = new CompositionContainer(new DirectoryCatalog(AppDomain.CurrentDomain.BaseDirectory, "GTT*.dll"));
+            Composition.ComposeExportedValue<IGTTGui>(this);
+            Composition.ComposeParts(this);
 
             foreach (IGTTToolbarButton button in Buttons.OrderBy(candidate => candidate.PreferedPlace))
             {

@@ -23,7 +23,7 @@ namespace GTTCore.Fonts
             Console.WriteLine("Generating TinyFont for {0}", _Input);
 
             string args = string.Format("\"{0}\" \"{1}\" ", _Input, TinyFontFileName);
-            string exe = AppDomain.CurrentDomain.BaseDirectory + @"extra\TFConvert.exe";
+            string exe = AppDomain.CurrentDomain.BaseDirectory + @"extra/TFConvert.exe";
 
             ProcessStartInfo startInfo = new ProcessStartInfo(exe, args);
             startInfo.UseShellExecute = false;
@@ -79,7 +79,7 @@ namespace GTTCore.Fonts
             Random rand = new Random();
 
             string cd = AppDomain.CurrentDomain.BaseDirectory;
-            string input = cd + @"extra\AssemblyInfo.cs";
+            string input = cd + @"extra/AssemblyInfo.cs";
             string data = File.ReadAllText(input);
 
             int seq = GetSeq();
@@ -104,18 +104,18 @@ namespace GTTCore.Fonts
 
             CompilerParameters options = new CompilerParameters();
             string cd = AppDomain.CurrentDomain.BaseDirectory;
-            string[] filenames = {cd + @"extra\Resources.Designer.cs", assemblyInfo };
+            string[] filenames = {cd + @"extra/Resources.Designer.cs", assemblyInfo };
 
-            FileInfo aif = new FileInfo(@"extra\AssemblyInfo.cs");
+            FileInfo aif = new FileInfo(@"extra/AssemblyInfo.cs");
 
             
             options.OutputAssembly = DllName;
             options.CompilerOptions = "/noconfig /nowarn:1701,1702 /nostdlib+ /errorreport:prompt /warn:4 /define:DEBUG;TRACE  /debug+ /debug:full /optimize- /resource:\"" +
-                AppDomain.CurrentDomain.BaseDirectory + "extra\\FontTemplate.Properties.Resources.resources\"";
+                AppDomain.CurrentDomain.BaseDirectory + "extra/FontTemplate.Properties.Resources.resources\"";
 
-            options.ReferencedAssemblies.Add(AppDomain.CurrentDomain.BaseDirectory +  "extra\\Microsoft.SPOT.Graphics.dll");
-            options.ReferencedAssemblies.Add(AppDomain.CurrentDomain.BaseDirectory +  "extra\\Microsoft.SPOT.Native.dll");
-            options.ReferencedAssemblies.Add(AppDomain.CurrentDomain.BaseDirectory +  "extra\\mscorlib.dll");
+            options.ReferencedAssemblies.Add(AppDomain.CurrentDomain.BaseDirectory +  "extra/Microsoft.SPOT.Graphics.dll");
+            options.ReferencedAssemblies.Add(AppDomain.CurrentDomain.BaseDirectory +  "extra/Microsoft.SPOT.Native.dll");
+            options.ReferencedAssemblies.Add(AppDomain.CurrentDomain.BaseDirectory +  "extra/mscorlib.dll");
 
  
             CompilerResults results = provider.CompileAssemblyFromFile(options, filenames);
@@ -160,10 +160,10 @@ namespace GTTCore.Fonts
             File.Copy(TinyFontFileName, TinyResourceFileName);
 
 
-            string exe = AppDomain.CurrentDomain.BaseDirectory + @"extra\MetaDataProcessor.exe";
-            string args = "-loadHints extra\\Microsoft.SPOT.Graphics \"" + AppDomain.CurrentDomain.BaseDirectory + "extra\\Microsoft.SPOT.Graphics.dll\" -loadHints extra\\Microsoft.SPOT.Native \"" +  
-                AppDomain.CurrentDomain.BaseDirectory + "extra\\Microsoft.SPOT.Native.dll\" -loadHints mscorlib \"" +  AppDomain.CurrentDomain.BaseDirectory + 
-                "extra\\mscorlib.dll\" -parse \"" +
+            string exe = AppDomain.CurrentDomain.BaseDirectory + @"extra/MetaDataProcessor.exe";
+            string args = "-loadHints extra/Microsoft.SPOT.Graphics \"" + AppDomain.CurrentDomain.BaseDirectory + "extra/Microsoft.SPOT.Graphics.dll\" -loadHints extra/Microsoft.SPOT.Native \"" +  
+                AppDomain.CurrentDomain.BaseDirectory + "extra/Microsoft.SPOT.Native.dll\" -loadHints mscorlib \"" +  AppDomain.CurrentDomain.BaseDirectory + 
+                "extra/mscorlib.dll\" -parse \"" +
                 DllName + "\" -minimize -importResource \"" + TinyResourceFileName + "\" -compile \"" + filename + "\"";
 
             ProcessStartInfo startInfo = new ProcessStartInfo(exe, args);

@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Windows.Forms;
+using GTT;
+using GTTCore.Fonts;
+using GTTCore.Properties;
+using Xunit;
+
+namespace GTTTests
+{
+    public class FontTests
+    {
+        [Fact]
+        public void FontBuilderWritesTheFontAndMovesSeqOn()
+        {
+            // FontBuilder joins "extra/" to the base folder, which ends in '/' in the program's domain but not in xunit's
+            AppDomain domain = AppDomain.CreateDomain("Fonts", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory + "/" });
+            try
+            {
+                domain.DoCallBack(BuildFont);
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        static void BuildFont()
+        {
+            string fntdef = Path.Combine(Path.GetTempPath(), "Test.fntdef");
+            string output = Path.Combine(Path.GetTempPath(), "Test.pe");
+            File.WriteAllLines(fntdef, new[] { "SelectFont \"FN:DejaVu Sans,HT:12\"", "ImportRange 32 126" });
+            File.Delete(output);
+            int seq = Settings.Default.Seq;
+            Assert.True(new FontBuilder(fntdef).Run(output));
+            Assert.True(File.Exists(output));
+            Assert.NotEqual(seq, Settings.Default.Seq);
+        }
+
+        [Fact]
+        public void RangeCellTakesOnlyHexDigits()
+        {
+            using (MainForm form = new MainForm())
+            {
+                TabPage page = form.GetTab(typeof(FontsTab));
+                MyDataGrid ranges = ((FontsGui)page.Controls[0]).Ranges;
+                form.Show();
+                form.GetTab(typeof(FontsTab)).Select();
+                ranges.CurrentCell = ranges[0, 0];
+                Assert.True(ranges.BeginEdit(true));
+                Assert.True(Press(ranges.EditingControl, 'g'));
+                Assert.False(Press(ranges.EditingControl, 'b'));
+            }
+        }
+
+        static bool Press(Control control, char key)
+        {
+            KeyPressEventArgs args = new KeyPressEventArgs(key);
+            typeof(Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { args });
+            return args.Handled;
+        }
+    }
+}
