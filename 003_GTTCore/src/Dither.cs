@@ -30,9 +30,9 @@ namespace Dither
         {
             int w = _TargetWidth;
             int h = _TargetHeight;
-            for (int x = 0; x < _TargetWidth; x++)
+            for (int y = 0; y < _TargetHeight; y++)
             {
-                for (int y = 0; y < _TargetHeight; y++)
+                for (int x = 0; x < _TargetWidth; x++)
                 {
                     int r = arr[x, y] >> (8 - depth);
                     r = r << (8 - depth);

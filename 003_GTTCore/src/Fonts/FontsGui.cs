@@ -18,11 +18,9 @@ namespace GTTCore.Fonts
             Ranges.Columns.Add("From", "From (hex)");
             Ranges.Columns.Add("To", "To (hex)");
             Ranges.Rows.Add("20", "7E");
-            Button font = new Button { Text = "Font...", AutoSize = true };
-            font.Click += (s, e) => ChooseFont();
-            Button generate = new Button { Text = "Generate", AutoSize = true };
-            generate.Click += (s, e) => Generate();
-            Bar.Controls.AddRange(new Control[] { font, generate, Status });
+            Bar.AddButton("Font...", ChooseFont);
+            Bar.AddButton("Generate", Generate);
+            Bar.Controls.Add(Status);
             Controls.AddRange(new Control[] { Ranges, Bar });
             ShowFont();
         }

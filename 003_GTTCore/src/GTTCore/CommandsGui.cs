@@ -36,13 +36,13 @@ namespace GTTCore
             }
             ModuleTree.ExpandAll();
             ModuleTree.NodeMouseDoubleClick += (s, e) => AddSelectedCommand();
-            AddButton("Add", AddSelectedCommand);
-            AddButton("New", New);
-            AddButton("Save", Save);
-            AddButton("Save As", SaveAs);
+            Bar.AddButton("Add", AddSelectedCommand);
+            Bar.AddButton("New", New);
+            Bar.AddButton("Save", Save);
+            Bar.AddButton("Save As", SaveAs);
             PortName.Items.AddRange(SerialPort.GetPortNames());
             Bar.Controls.Add(PortName);
-            AddButton("Send", Send);
+            Bar.AddButton("Send", Send);
 
             ParameterGrid.Columns.Add("Name", "Name");
             ParameterGrid.Columns.Add("Type", "Type");
@@ -63,13 +63,6 @@ namespace GTTCore
             Bar.AutoSize = true;
             Log.Dock = DockStyle.Bottom;
             Controls.AddRange(new Control[] { Lines, right, ModuleTree, Log, Bar });
-        }
-
-        void AddButton(string text, Action click)
-        {
-            Button button = new Button { Text = text, AutoSize = true };
-            button.Click += (s, e) => click();
-            Bar.Controls.Add(button);
         }
 
         UserCommand SelectedLine
