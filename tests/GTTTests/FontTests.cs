@@ -43,10 +43,8 @@ namespace GTTTests
         {
             using (MainForm form = new MainForm())
             {
-                TabPage page = form.GetTab(typeof(FontsTab));
-                MyDataGrid ranges = ((FontsGui)page.Controls[0]).Ranges;
+                MyDataGrid ranges = ((FontsGui)form.GetTab(typeof(FontsTab)).Controls[0]).Ranges;
                 form.Show();
-                form.GetTab(typeof(FontsTab)).Select();
                 ranges.CurrentCell = ranges[0, 0];
                 Assert.True(ranges.BeginEdit(true));
                 Assert.True(Press(ranges.EditingControl, 'g'));

@@ -91,7 +91,7 @@ namespace GTTCore
             return (line.Command.DisplayName ?? line.Command.Name) + " " + line.GetParameterString();
         }
 
-        internal void SetParameter(int index, string value)
+        void SetParameter(int index, string value)
         {
             UserCommand line = SelectedLine;
             if (line != null && index >= 0)
@@ -120,7 +120,7 @@ namespace GTTCore
             ShowRawCommand(line);
         }
 
-        internal void ShowRawCommand(UserCommand line)
+        void ShowRawCommand(UserCommand line)
         {
             try
             {
