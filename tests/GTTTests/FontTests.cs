@@ -15,10 +15,15 @@ namespace GTTTests
         public void FontBuilderWritesTheFontAndMovesSeqOn()
         {
             // FontBuilder joins "extra/" to the base folder, which ends in '/' in the program's domain but not in xunit's
+            // the build runs there and hands its results back, since xunit's assertion exceptions cannot cross domains
             AppDomain domain = AppDomain.CreateDomain("Fonts", null, new AppDomainSetup { ApplicationBase = AppDomain.CurrentDomain.BaseDirectory + "/" });
             try
             {
+                File.Delete(Output);
                 domain.DoCallBack(BuildFont);
+                Assert.True((bool)domain.GetData("built"));
+                Assert.True(File.Exists(Output));
+                Assert.NotEqual(domain.GetData("seqBefore"), domain.GetData("seqAfter"));
             }
             finally
             {
@@ -26,16 +31,15 @@ namespace GTTTests
             }
         }
 
+        static readonly string Output = Path.Combine(Path.GetTempPath(), "Test.pe");
+
         static void BuildFont()
         {
             string fntdef = Path.Combine(Path.GetTempPath(), "Test.fntdef");
-            string output = Path.Combine(Path.GetTempPath(), "Test.pe");
             File.WriteAllLines(fntdef, new[] { "SelectFont \"FN:DejaVu Sans,HT:12\"", "ImportRange 32 126" });
-            File.Delete(output);
-            int seq = Settings.Default.Seq;
-            Assert.True(new FontBuilder(fntdef).Run(output));
-            Assert.True(File.Exists(output));
-            Assert.NotEqual(seq, Settings.Default.Seq);
+            AppDomain.CurrentDomain.SetData("seqBefore", Settings.Default.Seq);
+            AppDomain.CurrentDomain.SetData("built", new FontBuilder(fntdef).Run(Output));
+            AppDomain.CurrentDomain.SetData("seqAfter", Settings.Default.Seq);
         }
 
         [Fact]

@@ -8,7 +8,7 @@ namespace GTTCore.Fonts
 {
     class FontsGui : UserControl
     {
-        internal Font SelectedFont = new Font(FontFamily.GenericSansSerif, 12);
+        Font SelectedFont = new Font(FontFamily.GenericSansSerif, 12);
         internal MyDataGrid Ranges = new MyDataGrid { Dock = DockStyle.Fill };
         Label Status = new Label { AutoSize = true };
         FlowLayoutPanel Bar = new FlowLayoutPanel { Dock = DockStyle.Top, AutoSize = true };
@@ -60,7 +60,7 @@ namespace GTTCore.Fonts
         }
 
         // writes the .fntdef for TFConvert, then builds the font from it into output
-        internal bool Generate(string output)
+        bool Generate(string output)
         {
             List<string> lines = new List<string> { string.Format("SelectFont \"FN:{0},HT:{1}\"", SelectedFont.Name, (int)Math.Round(SelectedFont.SizeInPoints)) };
             foreach (DataGridViewRow row in Ranges.Rows)

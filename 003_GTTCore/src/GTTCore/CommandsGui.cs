@@ -22,6 +22,7 @@ namespace GTTCore
         internal TextBox Log = new TextBox { Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical, Height = 120 };
         ICommunicationChannel Channel;
         string FileName;
+        const string ScriptFilter = "Command scripts|*.txt|All files|*.*";
 
         public CommandsGui(ICommunicationChannel channel)
         {
@@ -170,7 +171,7 @@ namespace GTTCore
 
         public void Open()
         {
-            using (OpenFileDialog dialog = new OpenFileDialog { Filter = "Command scripts|*.txt|All files|*.*" })
+            using (OpenFileDialog dialog = new OpenFileDialog { Filter = ScriptFilter })
             {
                 if (dialog.ShowDialog() == DialogResult.OK)
                 {
@@ -196,7 +197,7 @@ namespace GTTCore
 
         public void SaveAs()
         {
-            using (SaveFileDialog dialog = new SaveFileDialog { Filter = "Command scripts|*.txt|All files|*.*" })
+            using (SaveFileDialog dialog = new SaveFileDialog { Filter = ScriptFilter })
             {
                 if (dialog.ShowDialog() == DialogResult.OK)
                     SaveFile(dialog.FileName);
