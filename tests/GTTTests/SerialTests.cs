@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using GTT;
 using GTTCore;
@@ -43,6 +44,32 @@ namespace GTTTests
         }
 
         [Fact]
+        public void SerialCommsLosesNoByteReadWhileTheReaderReceives()
+        {
+            using (MainForm form = new MainForm())
+            {
+                ICommunicationChannel channel = form.Composition.GetExportedValue<ICommunicationChannel>();
+                channel.Open(Environment.GetEnvironmentVariable("GTT_PORT"));
+                try
+                {
+                    Thread writer = new Thread(() => { for (int i = 0; i < 50000; i++) channel.Write((byte)i); });
+                    writer.Start();
+                    List<byte> received = new List<byte>();
+                    for (int b = channel.SyncReadTimeOut(); b != -1; b = channel.SyncReadTimeOut())
+                    {
+                        received.Add((byte)b);
+                    }
+                    writer.Join();
+                    Assert.Equal(Enumerable.Range(0, 50000).Select(i => (byte)i), received);
+                }
+                finally
+                {
+                    channel.Close();
+                }
+            }
+        }
+
+        [Fact]
         public void CommandsTabLogsTheBytesAndReportsAPortThatDoesNotOpen()
         {
             using (MainForm form = new MainForm())
@@ -55,6 +82,10 @@ namespace GTTTests
                 gui.PortName.Text = "";
                 gui.Send();
                 Assert.Contains("Send to port '' failed", gui.Log.Text);
+                gui.New();
+                gui.PortName.Text = "/dev/ttyGTT9";
+                gui.Send();
+                Assert.Contains("Send to port '/dev/ttyGTT9' failed", gui.Log.Text);
             }
         }
     }

@@ -37,6 +37,7 @@ namespace GTTCore.Communication
             }
             catch
             {
+                throw;
             }
 
         }
@@ -51,7 +52,8 @@ namespace GTTCore.Communication
                     var qq = new byte[1];
 
                     sp.Read(qq, 0, 1);
-                    InputQ.Enqueue(qq[0]);
+                    lock (InputQ)
+                        InputQ.Enqueue(qq[0]);
                     if (OnPostRecieve != null)
                         OnPostRecieve(qq);
                 }
@@ -83,8 +85,9 @@ namespace GTTCore.Communication
 
         public int Read()
         {
-            if (InputQ.Count > 0)
-                return InputQ.Dequeue();
+            lock (InputQ)
+                if (InputQ.Count > 0)
+                    return InputQ.Dequeue();
             return -1;
         }
 
