@@ -114,7 +114,7 @@ namespace GTTCore.Communication
                 if (sw.ElapsedMilliseconds > 500)
                     return -1;
             }
-            return (int)B;
+            return B;
         }
 
 
@@ -127,7 +127,5 @@ namespace GTTCore.Communication
                 OnPreSend(data);
             sp.Write(data, 0, 1);
         }
-
-        Random R = new Random();
     }
 }

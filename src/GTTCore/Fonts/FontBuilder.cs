@@ -76,8 +76,6 @@ namespace GTTCore.Fonts
 
         public string MakeAssemblyInfo()
         {
-            Random rand = new Random();
-
             string cd = AppDomain.CurrentDomain.BaseDirectory;
             string input = cd + @"extra/AssemblyInfo.cs";
             string data = File.ReadAllText(input);
@@ -105,8 +103,6 @@ namespace GTTCore.Fonts
             CompilerParameters options = new CompilerParameters();
             string cd = AppDomain.CurrentDomain.BaseDirectory;
             string[] filenames = {cd + @"extra/Resources.Designer.cs", assemblyInfo };
-
-            FileInfo aif = new FileInfo(@"extra/AssemblyInfo.cs");
 
             
             options.OutputAssembly = DllName;
