@@ -31,11 +31,11 @@ namespace GTTCore
         public void Activate()
         {
             TabPage commands = Gui.GetTab(typeof(CommandsTab));
-            object c1 = commands.Controls[0];
+            object control = commands.Controls[0];
             
-            if(c1.GetType() == typeof(CommandsGui))
+            if(control.GetType() == typeof(CommandsGui))
             {
-                CommandsGui gui = (CommandsGui)c1;
+                CommandsGui gui = (CommandsGui)control;
                 gui.Open();
             }
         }

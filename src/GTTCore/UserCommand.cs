@@ -46,13 +46,13 @@ namespace GTTCore
 
             for (int i = 0; i < Parameters.Length; i++)
             {
-                string esw = _Parent.Parameters[i].Value;
+                string value = _Parent.Parameters[i].Value;
                 if (Parameters[i] != null && Parameters[i] != "")
                 {
-                    esw = Parameters[i];
+                    value = Parameters[i];
                 }
 
-                byte[] r = _Parent.Parameters[i].Parse(esw);
+                byte[] r = _Parent.Parameters[i].Parse(value);
                 ret.AddRange(r);
             }
             return ret.ToArray();

@@ -49,13 +49,13 @@ namespace GTTCore.Communication
             {
                 try
                 {
-                    var qq = new byte[1];
+                    var buffer = new byte[1];
 
-                    sp.Read(qq, 0, 1);
+                    sp.Read(buffer, 0, 1);
                     lock (InputQ)
-                        InputQ.Enqueue(qq[0]);
+                        InputQ.Enqueue(buffer[0]);
                     if (OnPostRecieve != null)
-                        OnPostRecieve(qq);
+                        OnPostRecieve(buffer);
                 }
                 catch (System.TimeoutException)
                 {
